@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace BeatemUp
+{
+    /// <summary>
+    /// Carries no data. The type itself is the message.
+    /// </summary>
+    public class SelectPlayerMenuEvent : BaseEvent
+    {
+    }
+}

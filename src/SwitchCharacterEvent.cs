@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members, so an instance carries no data.
+/// </summary>
+public class SwitchCharacterEvent
+{
+}
