@@ -26,7 +26,7 @@ public class IdleState : BaseState
             return this;
         }
 
-        float moveActionValue = InputContr.moveActionValue;
+        Vector2 moveActionValue = InputContr.moveActionValue;
         float velocity = rigidBody.velocity.magnitude;
 
         if (InputContr.Space == true)

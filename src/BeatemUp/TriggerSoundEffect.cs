@@ -17,7 +17,7 @@ namespace BeatemUp
         override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
 
-            EventData eventData = new EventData(idEvent:0);
+            EventData eventData = new EventData(data:0);
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace BeatemUp
+{
+    public enum AttackType
+    {
+        Punch,
+        Kick
+    }
+}

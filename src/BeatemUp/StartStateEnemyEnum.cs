@@ -1,0 +1,11 @@
+namespace BeatemUp
+{
+    /// <summary>
+    /// The state a spawned enemy starts in.
+    /// </summary>
+    public enum StartStateEnemyEnum
+    {
+        EnemyIdle,
+        EnemyWolfIdle
+    }
+}

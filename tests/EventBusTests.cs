@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.IO;
+using BeatemUp;
+using UnityEngine;
+using Xunit;
+
+// The game keeps its singletons (GameController.Instance, the buses) in statics.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BeatemUp.Tests
+{
+    public class EventBusTests
+    {
+        class PingEvent : BaseEvent { }
+
+        [Fact]
+        public void ListenerRegisteredTwiceRunsTwiceAndTheLastUnsubscribeRemovesTheType()
+        {
+            var calls = new List<object>();
+            System.Action<EventData> listener = e => calls.Add(e.data);
+            EventBus.Instance.Register<PingEvent>(listener);
+            EventBus.Instance.Register<PingEvent>(listener);
+
+            EventBus.Instance.Fire<PingEvent>(new EventData("ping"));
+            Assert.Equal(new object[] { "ping", "ping" }, calls);
+
+            var output = new StringWriter();
+            EngineHost.Out = output;
+            EventBus.Instance.Unsubscribe<PingEvent>(listener);
+            EventBus.Instance.Unsubscribe<PingEvent>(listener);
+            EventBus.Instance.Fire<PingEvent>(new EventData("again"));
+            EngineHost.Out = System.Console.Out;
+
+            Assert.Equal(2, calls.Count);
+            Assert.Contains("nie ma słuchaczy", output.ToString());
+        }
+    }
+}
