@@ -20,6 +20,10 @@ public static class DebugExtension
 
             Vector3 p5 = center + new Vector3(0f, Mathf.Cos(angle1) * radius, Mathf.Sin(angle1) * radius);
             Vector3 p6 = center + new Vector3(0f, Mathf.Cos(angle2) * radius, Mathf.Sin(angle2) * radius);
+
+            Debug.DrawLine(p1, p2, color);
+            Debug.DrawLine(p3, p4, color);
+            Debug.DrawLine(p5, p6, color);
         }
     }
 }

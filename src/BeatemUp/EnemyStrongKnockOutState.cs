@@ -16,7 +16,7 @@ namespace BeatemUp
         /// must exist when this state is made.
         /// </summary>
         float kickHeight = GameController.Instance.kickHeight; // Wysokość skoku
-        float randomHeight = GameController.Instance.kickHeight; // Wysokość skoku
+        float randomHeight = GameController.Instance.randomHeight; // Wysokość skoku
         float kickDistance = GameController.Instance.kickDistance; // Odległość skoku
         float randomDistance = GameController.Instance.randomDistance; // Odległość skoku
         float kickDuration = GameController.Instance.kickDuration; // Czas trwania skoku

@@ -18,6 +18,10 @@ namespace BeatemUp
         public AudioClip gruntSound;
         public AudioClip thunder;
 
+        [Header("Music")]
+        public AudioClip[] MusicClips;
+        private AudioSource musicSource;
+
         [Header("Visual effects")]
         public GameObject ThunderVisualEffect;
         public GameObject DeadSkullEffect;
@@ -61,9 +65,35 @@ namespace BeatemUp
             
             // This replaces any AudioSource assigned in the inspector with the one on this object.
             audioSource = GetComponent<AudioSource>();
+            musicSource = gameObject.AddComponent<AudioSource>();
 
             EventBus.Instance.Register<SoundEvent>(PlaySound);
             EventBus.Instance.Register<VisualEffectEvent>(PlayVisualEffect);
+            EventBus.Instance.Register<PlayMusicClipEvent>(PlayMusic);
+            EventBus.Instance.Register<SoundToggleEvent>(ToggleSound);
+        }
+
+        void PlayMusic(EventData data)
+        {
+            // The clip loops on the music source; the sender's indeks selects it.
+            musicSource.clip = MusicClips[data.indeks];
+            musicSource.loop = true;
+            musicSource.mute = !AudioStateManager.Instance.playMusic;
+            musicSource.Play();
+        }
+
+        void ToggleSound(EventData data)
+        {
+            var toggle = data.data as SoundToggleEvent;
+            if (toggle == null) return;
+            if (toggle.soundType == SoundToggleEvent.SoundType.Music)
+            {
+                musicSource.mute = !AudioStateManager.Instance.playMusic;
+            }
+            else
+            {
+                audioSource.mute = !AudioStateManager.Instance.playHitSounds;
+            }
         }
 
 

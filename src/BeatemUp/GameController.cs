@@ -500,7 +500,7 @@ namespace BeatemUp
             // The guard covers the initial -1 and any out-of-range value before the previous
             // character is returned to Idle.
             if (chosenCharacterIndex >= 0 && chosenCharacterIndex<MainCharacters.Length) 
-            MainCharacters[GameController.Instance.chosenCharacterIndex].GetComponent<Animator>().SetTrigger("Idle");
+            PossiblePlayersGameObject[GameController.Instance.chosenCharacterIndex].GetComponent<Animator>().SetTrigger("Idle");
 
             // The new index is not range-checked, so it must be a valid index into MainCharacters.
             chosenCharacterIndex = index;
@@ -508,7 +508,7 @@ namespace BeatemUp
 
             var script = SelectionScreenArea .GetComponent<SelectionScreenAreaScript>();
             script.SelectPlayer(chosenCharacterIndex);
-            MainCharacters[chosenCharacterIndex].GetComponent<Animator>().SetTrigger("Select");
+            PossiblePlayersGameObject[chosenCharacterIndex].GetComponent<Animator>().SetTrigger("Select");
         }
 
         public void SelectPlayerDefinitelly()
@@ -831,7 +831,12 @@ namespace BeatemUp
 
         IEnumerator ChangeComboCameraCoroutine(ChangeCameraEvent changeCameraEvent)
         {
-            yield return null;
+            yield return new WaitForSeconds(changeCameraEvent.DelayBeforChangeInSec);
+            // The combo camera starts from its first offset to the main camera.
+            cameras[3].transform.position = cameras[0].transform.position - CameraComboDiffPosVector;
+            cameras[3].transform.rotation = Quaternion.Inverse(CameraComboDiffRotation) * cameras[0].transform.rotation;
+            changeCameraEvent.DelayBeforChangeInSec = 0;
+            yield return StartCoroutine(ChangeCameraCoroutine(changeCameraEvent));
         }
 
         internal void SetPlayer(GameObject gameObject)
@@ -841,7 +846,7 @@ namespace BeatemUp
 
         internal GameObject[] GetPlayers()
         {
-             return null;
+             return PossiblePlayersGameObject?.ToArray();
         }
 
         /// <summary>

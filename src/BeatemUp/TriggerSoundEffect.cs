@@ -18,6 +18,7 @@ namespace BeatemUp
         {
 
             EventData eventData = new EventData(data:0);
+            EventBus.Instance.Fire<SoundEvent>(eventData);
         }
     }
 }
