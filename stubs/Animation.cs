@@ -1,7 +1,7 @@
 // Stand-in for Unity's animation system, in a plain state model: a controller is a list of clips
 // and parameters; Play(name), or a trigger that names a clip, enters that clip's state; a state
 // whose clip has run its length goes back to the first clip's state. Entering prints an Anim line.
-// Root motion, the engine's part, is a forward speed scaled by one float parameter.
+// An int parameter may name a transition. Root motion, the engine's part, is a forward speed scaled by one float parameter.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +35,8 @@ namespace UnityEngine
         public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
         /// <summary>StateMachineBehaviours by state (clip) name.</summary>
         public Dictionary<string, StateMachineBehaviour[]> behaviours { get; } = new Dictionary<string, StateMachineBehaviour[]>();
+        /// <summary>Transitions on an int parameter: setting it to the value enters the state.</summary>
+        public Dictionary<(string parameter, int value), string> intTransitions { get; } = new Dictionary<(string, int), string>();
         public string rootMotionParameter { get; set; }
         public float rootMotionSpeed { get; set; }
     }
@@ -88,7 +90,11 @@ namespace UnityEngine
         public float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0f;
         public void SetBool(string name, bool value) => values[name] = value;
         public bool GetBool(string name) => values.TryGetValue(name, out var v) && (bool)v;
-        public void SetInteger(string name, int value) => values[name] = value;
+        public void SetInteger(string name, int value)
+        {
+            values[name] = value;
+            if (controller != null && controller.intTransitions.TryGetValue((name, value), out var state)) Enter(state);
+        }
         public int GetInteger(string name) => values.TryGetValue(name, out var v) ? (int)v : 0;
         public void Play(string stateName, int layer) => Enter(stateName);
 

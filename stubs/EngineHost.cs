@@ -33,7 +33,7 @@ namespace UnityEngine
         static readonly Dictionary<Component, string> screenShown = new Dictionary<Component, string>();
         internal static string activeScene = "";
         static string pendingLoad, pendingUnload;
-        static bool building, inEndOfFrame;
+        static bool building, loading, inEndOfFrame;
 
         internal static IEnumerable<GameObject> Live => live.Where(g => !g.destroyed);
 
@@ -108,7 +108,7 @@ namespace UnityEngine
                 if (!g.everActive)
                 {
                     g.everActive = true;
-                    foreach (var c in g.components.Where(IsScreenItem)) screenShown[c] = building ? ScreenValue(c) : "";
+                    foreach (var c in g.components.Where(IsScreenItem)) screenShown[c] = loading ? ScreenValue(c) : "";
                 }
                 foreach (var c in g.components.ToArray())
                 {
@@ -155,6 +155,7 @@ namespace UnityEngine
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
             foreach (var pair in map.ToArray())
                 if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
+            if (Shows(root) && root.activeSelf) Print($"Screen: {root.name} shown");
             if (!root.prefab && !building && root.activeInHierarchy) ActivateTree(root);
             return root;
         }
@@ -314,6 +315,7 @@ namespace UnityEngine
                 if (time >= d.time - 1e-4f)
                 {
                     destroys.Remove(d);
+                    if (d.obj is GameObject g && Shows(g) && !g.destroyed) Print($"Screen: {g.name} gone");
                     DestroyNow(d.obj);
                 }
         }
@@ -343,8 +345,10 @@ namespace UnityEngine
             try { build(); }
             catch (Exception e) { Report(e); }
             building = false;
+            loading = true;
             foreach (var g in live.Skip(first).Where(g => g.transform.parent == null).ToArray())
                 if (!g.destroyed && g.activeInHierarchy) ActivateTree(g);
+            loading = false;
             SceneManager.RaiseLoaded(new Scene(name));
             foreach (var d in destroys.Where(d => d.time <= time).ToArray()) { destroys.Remove(d); DestroyNow(d.obj); }
         }
@@ -357,7 +361,7 @@ namespace UnityEngine
             if (c is TMPro.TMP_Text t) return (t.text ?? "").Replace("\n", " | ");
             var i = (UI.Image)c;
             var value = i.sprite != null ? i.sprite.name : "";
-            return i.fillAmount < 1f ? $"{value} fill {i.fillAmount:0.00}".Trim() : value;
+            return i.sprite == null || i.fillAmount < 1f ? $"{value} fill {i.fillAmount:0.00}".Trim() : value;
         }
 
         static void ReportScreen()
