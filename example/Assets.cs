@@ -10,7 +10,7 @@ namespace Example
     /// What Unity loads from the project's asset files: prefabs, ScriptableObjects, animator
     /// controllers, and blank placeholders for art and sound.
     /// </summary>
-    static class Assets
+    public static class Assets
     {
         public static GameObject[] Characters;
         public static RuntimeAnimatorController SelectionController, SelectionController2, GameplayController;
@@ -42,6 +42,8 @@ namespace Example
             WereWolf = EnemyTypeOf("WereWolf", EnemyPrefab("WereWolf", StartStateEnemyEnum.EnemyWolfIdle), new[] { "Idle", "BattleIdle", "Run",
                 "Attack1", "Attack2", "Attack3", "Hit Head", "Hit Body", "Die", "StrongKnockOut" });
             WereWolf.Speed = 2.5f;
+            Loops(Enemy.animatorController, "Die");
+            Loops(WereWolf.animatorController, "Die");
 
             Grave = Obj("Grave");
             Grave.Add<MeshRenderer>();
@@ -123,7 +125,7 @@ namespace Example
             t.name = name;
             t.enemyPrefab = prefab;
             t.animatorController = Controller(name, clips, ("Speed", P.Float), ("Attack", P.Bool), ("Walking", P.Trigger));
-            t.MaxHealth = 60;
+            t.MaxHealth = 45;
             t.Speed = 1.5f;
             t.Damage = 30;
             t.TimeBetweenAttacks = 1.2f;

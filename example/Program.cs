@@ -16,12 +16,18 @@ namespace Example
     {
         public static void Main() => Play(Console.In);
 
-        public static void Play(TextReader input)
+        /// <summary>Loads the project: its layers, assets and scenes, then "Menu".</summary>
+        public static void Start()
         {
             Scenes.Layers();
             Assets.Load();
             Scenes.Register();
             EngineHost.LoadScene("Menu");
+        }
+
+        public static void Play(TextReader input)
+        {
+            Start();
             string line;
             while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
             {
@@ -30,7 +36,7 @@ namespace Example
             }
         }
 
-        static void Run(float seconds)
+        public static void Run(float seconds)
         {
             for (int i = Math.Max(1, (int)Math.Round(seconds * 60)); i > 0 && !EngineHost.QuitRequested; i--) EngineHost.Frame();
         }

@@ -12,7 +12,7 @@ namespace Example
     /// The three scenes, as a designer sets them in the inspector: the project's own components and
     /// what the jobs pass through.
     /// </summary>
-    static class Scenes
+    public static class Scenes
     {
         public static void Register()
         {
@@ -66,7 +66,7 @@ namespace Example
                 g.gameplayAvatars = Assets.GameplayAvatars;
                 g.PlayerFace = Assets.Faces;
                 g.PlayerIcon = Assets.Icons;
-                g.BodyPartsPlayerHitToKnockOut = new[] { BodyParts.RightLeg };
+                g.BodyPartsPlayerHitToKnockOut = new[] { BodyParts.RightArm, BodyParts.RightLeg };
                 g.EnemyGrave = new[] { Assets.Grave };
                 g.dialogs = Assets.Dialogs;
                 g.dialog = Assets.Dialogs[0];
