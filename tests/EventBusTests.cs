@@ -25,14 +25,29 @@ namespace BeatemUp.Tests
             Assert.Equal(new object[] { "ping", "ping" }, calls);
 
             var output = new StringWriter();
+            var screen = EngineHost.Out;
             EngineHost.Out = output;
             EventBus.Instance.Unsubscribe<PingEvent>(listener);
             EventBus.Instance.Unsubscribe<PingEvent>(listener);
             EventBus.Instance.Fire<PingEvent>(new EventData("again"));
-            EngineHost.Out = System.Console.Out;
+            EngineHost.Out = screen;
 
             Assert.Equal(2, calls.Count);
             Assert.Contains("nie ma słuchaczy", output.ToString());
+        }
+
+        [Fact]
+        public void BusesAreKeptApartAndCallListenersInRegistrationOrder()
+        {
+            var calls = new List<string>();
+            EventBusUI.Instance.Register<PingEvent>(e => calls.Add("ui first"));
+            EventBusUI.Instance.Register<PingEvent>(e => calls.Add("ui second"));
+            EventBusCamera.Instance.Register<PingEvent>(e => calls.Add("camera"));
+
+            EventBusUI.Instance.Fire<PingEvent>(new EventData(null));
+            EventBus.Instance.Fire<PingEvent>(new EventData(null));
+
+            Assert.Equal(new[] { "ui first", "ui second" }, calls);
         }
     }
 }

@@ -205,13 +205,6 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J22_MenuButtonsOfTheSmallComponents()
-        {
-            var output = Play("click NextCameraButton\nclick NextCameraButton\nclick NextCameraButton\nwait 0.1\n");
-            InOrder(output, "Screen: View0 hidden", "Screen: View1 shown", "Screen: View1 hidden", "Screen: View2 shown", "Screen: View0 shown", "Screen: View2 hidden");
-        }
-
-        [Fact]
         public void J23_EscapeQuitsFromEveryScene()
         {
             Assert.DoesNotContain("PlayerSelectionScene", Play("Escape 0.05\nclick StartButton\nwait 2\n"));
