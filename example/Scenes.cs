@@ -32,15 +32,16 @@ namespace Example
                         Physics.IgnoreLayerCollision(LayerMask.NameToLayer(a), LayerMask.NameToLayer(b));
         }
 
-        static void Camera(Vector3 position)
+        static Camera Camera(Vector3 position)
         {
             var c = Obj("Main Camera", null, position).Add<Camera>();
             c.tag = "MainCamera";
+            return c;
         }
 
         static void Menu()
         {
-            Camera(new Vector3(0, 1, -10));
+            var menuCamera = Camera(new Vector3(0, 1, -10));
             Obj("Input").Add<InputController>();
             var start = Obj("StartButton");
             start.Add<Button>().onClick.AddListener(start.Add<StartButton>().StartGame);
@@ -93,9 +94,8 @@ namespace Example
                 f.MusicClips = new[] { Clip("menuMusic"), Clip("gameplayMusic") };
             });
 
-            var cameraA = Obj("CameraA").Add<Camera>();
-            var cameraB = Obj("CameraB").Add<Camera>();
-            var switcher = Obj("CameraSwitcher").Add<MainCameraSwitcher>(m => { m.MainCamera = cameraA; m.SelectedPlayerCamera = cameraB; });
+            var playerCamera = Obj("SelectedPlayerCamera").Add<Camera>(c => c.enabled = false);
+            var switcher = Obj("CameraSwitcher").Add<MainCameraSwitcher>(m => { m.MainCamera = menuCamera; m.SelectedPlayerCamera = playerCamera; });
             Button("MainCameraButton", switcher.gameObject, switcher.SetActiveMainCamera);
             Button("PlayerCameraButton", switcher.gameObject, switcher.SetActiveSelectPlayerCamera);
             var activator = Obj("ActivatorMenu").Add<SimpleActivatorMenu>(m =>

@@ -293,6 +293,7 @@ namespace UnityEngine
 
             foreach (var a in Behaviours<Animator>()) if (a.enabled && !a.destroyed) a.Tick(FrameTime);
             foreach (var d in Behaviours<Playables.PlayableDirector>()) if (d.enabled && !d.destroyed) d.Tick(FrameTime);
+            Camera.UpdateMain();
             Cinemachine.CinemachineVirtualCamera.UpdateLive();
 
             foreach (var b in Behaviours<MonoBehaviour>())
@@ -353,12 +354,13 @@ namespace UnityEngine
             foreach (var d in destroys.Where(d => d.time <= time).ToArray()) { destroys.Remove(d); DestroyNow(d.obj); }
         }
 
-        // ---- The screen ----
-        static bool IsScreenItem(Component c) => c is TMPro.TMP_Text || c is UI.Image;
+        // ---- The screen: texts, images and the float properties of a renderer's own material ----
+        static bool IsScreenItem(Component c) => c is TMPro.TMP_Text || c is UI.Image || c is Renderer;
 
         static string ScreenValue(Component c)
         {
             if (c is TMPro.TMP_Text t) return (t.text ?? "").Replace("\n", " | ");
+            if (c is Renderer r) return r.ScreenText;
             var i = (UI.Image)c;
             var value = i.sprite != null ? i.sprite.name : "";
             return i.sprite == null || i.fillAmount < 1f ? $"{value} fill {i.fillAmount:0.00}".Trim() : value;

@@ -27,6 +27,7 @@ namespace UnityEngine
         public Vector4 GetVector(string propertyName) => properties.TryGetValue(propertyName, out var v) ? (Vector4)v : default;
         public void SetFloat(int nameID, float value) => properties[Shader.Name(nameID)] = value;
         public float GetFloat(string propertyName) => properties.TryGetValue(propertyName, out var v) ? (float)v : 0f;
+        internal string Floats() => string.Join(" ", properties.Where(p => p.Value is float).Select(p => $"{p.Key} {(float)p.Value:0.00}"));
     }
 
     public static class Shader
@@ -61,6 +62,7 @@ namespace UnityEngine
             set => own = value;
         }
         internal override void OnCopied() { sharedMaterial = own ?? sharedMaterial; own = null; }
+        internal string ScreenText => own?.Floats() ?? "";
     }
 
     public class MeshRenderer : Renderer { }
@@ -87,6 +89,15 @@ namespace UnityEngine
     {
         const float TanHalfFov = 0.57735f; // 60 degree field of view
         public float depth { get; set; }
+
+        static Camera shown;
+        internal static void UpdateMain()
+        {
+            var camera = main;
+            if (camera == null || camera == shown) return;
+            shown = camera;
+            EngineHost.Print($"Screen: {camera.name} live");
+        }
 
         public static Camera main =>
             EngineHost.ActiveComponents<Camera>().FirstOrDefault(c => c.enabled && !c.destroyed && c.tag == "MainCamera");
