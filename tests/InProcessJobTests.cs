@@ -81,6 +81,21 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
+        public void J16_Dog3WalksFromPointToPoint()
+        {
+            World.Load("GamePlay");
+            var dog = GameObject.Find("Dog3").GetComponent<DogController>();
+            var visited = new System.Collections.Generic.List<int>();
+            for (int i = 0; i < 40; i++)
+            {
+                World.Run(0.5f);
+                if (visited.LastOrDefault() != dog.TargetIndex) visited.Add(dog.TargetIndex);
+            }
+            Assert.Equal("Dog3WalkingState", dog.stateDescription);
+            Assert.Equal(new[] { 1, 2, 0, 1 }, visited.Take(4));
+        }
+
+        [Fact]
         public void J24_ReceivedOnlyEvents()
         {
             World.Load("PlayerSelectionScene");
