@@ -85,17 +85,14 @@ namespace UnityEngine
             else triggers.Add(name);
         }
         public void ResetTrigger(string name) => triggers.Remove(name);
-        public bool GetTrigger(string name) => triggers.Contains(name);
         public void SetFloat(string name, float value) => values[name] = value;
         public float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0f;
         public void SetBool(string name, bool value) => values[name] = value;
-        public bool GetBool(string name) => values.TryGetValue(name, out var v) && (bool)v;
         public void SetInteger(string name, int value)
         {
             values[name] = value;
             if (controller != null && controller.intTransitions.TryGetValue((name, value), out var state)) Enter(state);
         }
-        public int GetInteger(string name) => values.TryGetValue(name, out var v) ? (int)v : 0;
         public void Play(string stateName, int layer) => Enter(stateName);
 
         void Enter(string state)

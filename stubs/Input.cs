@@ -8,10 +8,9 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Space, Return, Escape, Tab, LeftShift,
+        None, Space, Escape,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, LeftArrow, RightArrow,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9
+        UpArrow, DownArrow, LeftArrow, RightArrow
     }
 
     public static class Input

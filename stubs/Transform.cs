@@ -17,7 +17,6 @@ namespace UnityEngine
         public Transform parent { get => parentT; set => SetParent(value); }
         public Transform root => parentT == null ? this : parentT.root;
         public Vector3 localPosition { get => localPos; set => localPos = value; }
-        public Quaternion localRotation { get => localRot; set => localRot = value; }
 
         public Vector3 position
         {
@@ -31,7 +30,6 @@ namespace UnityEngine
             set => localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
 
         /// <summary>Keeps the world position and rotation.</summary>

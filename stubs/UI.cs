@@ -63,7 +63,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { this.name = name; }
     }
 
-    public class AsyncOperation { public bool isDone => true; }
+    public class AsyncOperation { }
 
     public static class SceneManager
     {
