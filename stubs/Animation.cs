@@ -53,7 +53,7 @@ namespace UnityEngine
         public Avatar avatar { get; set; }
         public bool applyRootMotion { get; set; }
         public float speed { get; set; } = 1f;
-        public string currentState { get; private set; }
+        string currentState;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {

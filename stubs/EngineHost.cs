@@ -19,7 +19,7 @@ namespace UnityEngine
         /// <summary>While true, new GameObjects are prefab assets: never awakened, updated or found.</summary>
         public static bool PrefabMode;
         public static bool QuitRequested { get; internal set; }
-        public static int FrameCount { get; private set; }
+        static int FrameCount;
         /// <summary>Debug.DrawLine calls so far; nothing is drawn.</summary>
         public static int LinesDrawn { get; internal set; }
 
@@ -270,14 +270,14 @@ namespace UnityEngine
             Input.BeginFrame();
             InputSystem.InputAction.UpdateAll();
 
-            foreach (var b in Behaviours<MonoBehaviour>())
+            foreach (var b in ActiveComponents<MonoBehaviour>())
                 if (b.awakened && b.enabled && !b.started && !b.destroyed && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
                     Send(b, "Start");
                 }
             Physics.Step();
-            foreach (var b in Behaviours<MonoBehaviour>())
+            foreach (var b in ActiveComponents<MonoBehaviour>())
                 if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "Update");
 
             coroutines.RemoveAll(c => c.done || c.owner == null || c.owner.destroyed);
@@ -291,12 +291,12 @@ namespace UnityEngine
                     if (Alive(inv.owner)) Send(inv.owner, inv.method);
                 }
 
-            foreach (var a in Behaviours<Animator>()) if (a.enabled && !a.destroyed) a.Tick(FrameTime);
-            foreach (var d in Behaviours<Playables.PlayableDirector>()) if (d.enabled && !d.destroyed) d.Tick(FrameTime);
+            foreach (var a in ActiveComponents<Animator>()) if (a.enabled && !a.destroyed) a.Tick(FrameTime);
+            foreach (var d in ActiveComponents<Playables.PlayableDirector>()) if (d.enabled && !d.destroyed) d.Tick(FrameTime);
             Camera.UpdateMain();
             Cinemachine.CinemachineVirtualCamera.UpdateLive();
 
-            foreach (var b in Behaviours<MonoBehaviour>())
+            foreach (var b in ActiveComponents<MonoBehaviour>())
                 if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "OnGUI");
 
             inEndOfFrame = true;
@@ -321,8 +321,7 @@ namespace UnityEngine
                 }
         }
 
-        static T[] Behaviours<T>() => Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
-        internal static T[] ActiveComponents<T>() => Behaviours<T>();
+        internal static T[] ActiveComponents<T>() => Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 
         // ---- Scenes ----
         static void Unload(string name)

@@ -82,7 +82,7 @@ namespace UnityEngine.Playables
         Dictionary<Object, Object> bindings = new Dictionary<Object, Object>();
         bool playing, played;
         public PlayableAsset playableAsset { get; set; }
-        public double time { get; private set; }
+        double time;
 
         internal override void OnCopied()
         {
