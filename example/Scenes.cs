@@ -210,7 +210,12 @@ namespace Example
             var t = Obj(name, null, position, "Trigger");
             t.Box(new Vector3(1, 3, 6));
             t.Add<MeshRenderer>();
-            t.Add<SpawnerTrigger>(s => { s.text = Text(name + "Text", t); set(s); });
+            t.Add<SpawnerTrigger>(s =>
+            {
+                s.text = Text(name + "Text", t);
+                s.PlayerFromLeftToRight = s.PlayerFromRightToLeft = new int[0]; // an empty inspector array
+                set(s);
+            });
         }
 
         static void Dog(string name, DogStates start, Vector3 position, params Vector3[] points)
