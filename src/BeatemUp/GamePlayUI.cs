@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace BeatemUp
@@ -9,8 +10,8 @@ namespace BeatemUp
     /// <summary>
     /// The game's screen. It listens on EventBusUI and shows or hides GameController's dialog
     /// canvas, health bar canvas and curtain, fills the health bar, sets the player's logo and
-    /// photo, types the dialog lines and shows the keys and end panels. It lives on
-    /// GameController's object, so it works in every scene.
+    /// photo, types the dialog lines and shows the keys and end panels (the end panel until GamePlay
+    /// loads again). It lives on GameController's object, so it works in every scene.
     /// </summary>
     public class GamePlayUI : MonoBehaviour
     {
@@ -34,6 +35,8 @@ namespace BeatemUp
             EventBusUI.Instance.Register<UIDisplayDialogEvent>(OnDisplayDialog);
             EventBusUI.Instance.Register<UIKeysEvent>(OnKeys);
             EventBusUI.Instance.Register<EndLevelEvent>(OnEndLevel);
+            // The end panel belongs to the level played: a new GamePlay starts without it.
+            SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "GamePlay") Show(EndPanel, false); };
         }
 
         private void OnUIEvent(EventData data)
