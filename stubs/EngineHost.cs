@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        public const float FrameTime = 1f / 60f;
+        internal const float FrameTime = 1f / 60f;
         /// <summary>Where Debug lines and the host's Audio and Screen lines go.</summary>
         public static TextWriter Out = Console.Out;
         /// <summary>While true, new GameObjects are prefab assets: never awakened, updated or found.</summary>
@@ -353,7 +353,7 @@ namespace UnityEngine
             foreach (var d in destroys.Where(d => d.time <= time).ToArray()) { destroys.Remove(d); DestroyNow(d.obj); }
         }
 
-        // ---- The screen: texts, images and the float properties of a renderer's own material ----
+        // ---- The screen: texts, images, the float properties of a renderer's own material, lines ----
         static bool IsScreenItem(Component c) => c is TMPro.TMP_Text || c is UI.Image || c is Renderer;
 
         static string ScreenValue(Component c)
@@ -370,6 +370,7 @@ namespace UnityEngine
             foreach (var g in Live.Where(g => g.activeInHierarchy).ToArray())
                 foreach (var c in g.components.Where(IsScreenItem))
                 {
+                    if (c is LineRenderer line && !line.enabled) continue;
                     var value = ScreenValue(c);
                     if (screenShown.TryGetValue(c, out var shown) && shown == value) continue;
                     screenShown[c] = value;

@@ -1,5 +1,6 @@
-// Stand-in for Unity's rendering, camera, time, debug and application types. Nothing is drawn:
-// a renderer shown or hidden prints a Screen line, as the host's screen.
+// Stand-in for Unity's rendering, camera, time, debug, application and audio types (AudioClip,
+// AudioSource). Nothing is drawn or heard: a renderer shown or hidden prints a Screen line, as the
+// host's screen, and a clip played prints an Audio line, as its speaker.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,7 +25,6 @@ namespace UnityEngine
             foreach (var p in source.properties) properties[p.Key] = p.Value;
         }
         public void SetVector(string propertyName, Vector4 value) => properties[propertyName] = value;
-        public Vector4 GetVector(string propertyName) => properties.TryGetValue(propertyName, out var v) ? (Vector4)v : default;
         public void SetFloat(int nameID, float value) => properties[Shader.Name(nameID)] = value;
         public float GetFloat(string propertyName) => properties.TryGetValue(propertyName, out var v) ? (float)v : 0f;
         internal string Floats() => string.Join(" ", properties.Where(p => p.Value is float).Select(p => $"{p.Key} {(float)p.Value:0.00}"));
@@ -45,7 +45,7 @@ namespace UnityEngine
     {
         bool isEnabled = true;
         Material own;
-        public Material sharedMaterial { get; set; }
+        internal Material sharedMaterial { get; set; }
         public bool enabled
         {
             get => isEnabled;
@@ -62,7 +62,7 @@ namespace UnityEngine
             set => own = value;
         }
         internal override void OnCopied() { sharedMaterial = own ?? sharedMaterial; own = null; }
-        internal string ScreenText => own?.Floats() ?? "";
+        internal virtual string ScreenText => own?.Floats() ?? "";
     }
 
     public class MeshRenderer : Renderer { }
@@ -73,6 +73,7 @@ namespace UnityEngine
         public float startWidth { get; set; }
         public float endWidth { get; set; }
         public void SetPosition(int index, Vector3 position) => points[index] = position;
+        internal override string ScreenText => $"line {points[0]} to {points[1]}";
     }
 
     public class CanvasRenderer : Component

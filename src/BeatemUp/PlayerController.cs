@@ -154,6 +154,7 @@ namespace BeatemUp
             // Each state returns the state to run next frame; with no state set (before spawning),
             // nothing runs.
             state = state?.Update();
+            DrawLine();
         }
 
         public Collider[] GetHitBoxes()
