@@ -86,7 +86,7 @@ namespace UnityEngine
         }
         public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetFloat(string name, float value) => values[name] = value;
-        public float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0f;
+        internal float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0f;
         public void SetBool(string name, bool value) => values[name] = value;
         public void SetInteger(string name, int value)
         {

@@ -1,5 +1,5 @@
 // Stand-in for Unity's keyboard input (Input, KeyCode) and the Input System package's actions
-// (UnityEngine.InputSystem.InputAction), fed by the host's keyboard through EngineHost.SetKey.
+// (UnityEngine.InputSystem.InputAction), fed by the host's keyboard through Input.SetKey.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +39,7 @@ namespace UnityEngine
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Value, Button }
 
     public class InputAction
     {
@@ -48,8 +48,8 @@ namespace UnityEngine.InputSystem
         readonly Dictionary<string, List<KeyCode>> composite = new Dictionary<string, List<KeyCode>>();
         object lastValue;
 
-        public string name { get; }
-        public InputActionType type { get; }
+        internal string name { get; }
+        internal InputActionType type { get; }
         public event Action<CallbackContext> started, performed, canceled;
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
@@ -61,7 +61,7 @@ namespace UnityEngine.InputSystem
 
         static KeyCode Key(string path) => (KeyCode)Enum.Parse(typeof(KeyCode), path.Substring(path.IndexOf('/') + 1), true);
 
-        public void AddBinding(string path) => keys.Add(Key(path));
+        internal void AddBinding(string path) => keys.Add(Key(path));
 
         /// <summary>A "2DVector" composite of up, down, left and right keys.</summary>
         public CompositeSyntax AddCompositeBinding(string composite) => new CompositeSyntax(this);

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         internal Object ShallowCopy() => (Object)MemberwiseClone();
 
-        public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)EngineHost.Clone(original, position, rotation);
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -44,7 +43,6 @@ namespace UnityEngine
         internal bool persistent;
         internal bool everActive;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -70,7 +68,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
@@ -96,7 +94,7 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive)
+        internal T GetComponentInChildren<T>(bool includeInactive)
         {
             foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; }
             return default;

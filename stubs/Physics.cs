@@ -35,8 +35,8 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         public Vector3 center { get; set; }
-        public float height { get; set; } = 2f;
-        public float radius { get; set; } = 0.5f;
+        internal float height { get; set; } = 2f;
+        internal float radius { get; set; } = 0.5f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
         internal override Vector3 HalfSize => new Vector3(radius, height / 2f, radius);
@@ -55,7 +55,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration }
 
     public class Rigidbody : Component
     {

@@ -10,12 +10,12 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
         Vector3 localPos;
         Quaternion localRot = Quaternion.identity;
-        public Vector3 localScale { get; set; } = Vector3.one;
+        internal Vector3 localScale { get; set; } = Vector3.one;
 
         internal override void OnCopied() { children = new List<Transform>(); parentT = null; }
 
-        public Transform parent { get => parentT; set => SetParent(value); }
-        public Transform root => parentT == null ? this : parentT.root;
+        internal Transform parent { get => parentT; set => SetParent(value); }
+        internal Transform root => parentT == null ? this : parentT.root;
         public Vector3 localPosition { get => localPos; set => localPos = value; }
 
         public Vector3 position
