@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 using static BeatemUp.Tests.Game;
 
@@ -132,8 +134,11 @@ namespace BeatemUp.Tests
         [Fact]
         public void J14_EndOfLevelShowsTheEndPanelAndSpacePlaysAgain()
         {
-            var output = Play(LeftNoIntro + "D 10\nwait 3\nSpace 0.02\nwait 3\n");
-            InOrder(output, "From Player EndTriggerLeft", "Anim: Character0(Clone): Victory 0", "Screen: EndPanel shown", "Scene loaded GamePlay", " --- SpawnPlayer ---");
+            // Into the other side's end trigger first: its empty spawn lists end it quietly.
+            var output = Play(LeftNoIntro + "A 2.5\nD 14\nwait 3\nSpace 0.02\nwait 3\nD 10\nwait 3\n");
+            InOrder(output, "From Player EndTriggerRight", "From Player EndTriggerLeft", "Anim: Character0(Clone): Victory 0", "Screen: EndPanel shown",
+                "Scene loaded GamePlay", " --- SpawnPlayer ---", "Screen: EndPanel hidden", "From Player EndTriggerLeft", "Screen: EndPanel shown");
+            Assert.DoesNotContain("Exception", output);
             var quit = Play(LeftNoIntro + "D 10\nwait 3\nEscape 0.02\nSpace 0.02\nwait 3\n");
             InOrder(quit, "Screen: EndPanel shown");
             Assert.Equal(1, Count(quit, "Scene loaded GamePlay"));
@@ -194,7 +199,15 @@ namespace BeatemUp.Tests
         [Fact]
         public void J21_InspectorTestSwitchesAndDebugView()
         {
-            var output = Play("set GameController debug True\n" + LeftNoIntro + "set GameController TestDialog True\nwait 3\nset GameController TestGameOverText True\nwait 2.5\n");
+            var output = Play("set GameController debug True\n" + LeftNoIntro + "D 1\nW 1\nA 1\nset GameController TestDialog True\nwait 3\nset GameController TestGameOverText True\nwait 2.5\n");
+            // The player's line points 2 units along her move direction (x right, z up).
+            static string Direction(Match m)
+            {
+                float dx = float.Parse(m.Groups[3].Value) - float.Parse(m.Groups[1].Value), dz = float.Parse(m.Groups[4].Value) - float.Parse(m.Groups[2].Value);
+                return dx > 1 ? "right" : dx < -1 ? "left" : dz > 1 ? "up" : "none";
+            }
+            var lines = Regex.Matches(output, @"Screen: PlayerController: line \((\S+), \S+, (\S+)\) to \((\S+), \S+, (\S+)\)").Select(Direction);
+            InOrder(string.Join(" ", lines), "right", "up", "left");
             InOrder(output, "NewDialogRun", "Screen: Title: Test", "Screen: Text: Test", "FinishDialog", "Screen: GameOverText(Clone) shown", "Screen: PressSpace(Clone) shown");
             Assert.DoesNotContain("Screen: PlayerController hidden", output);
             Assert.DoesNotContain("Screen: SpawnTrigger1 hidden", output);
@@ -202,6 +215,7 @@ namespace BeatemUp.Tests
 
             var plain = Play(LeftNoIntro + "D 2.2\nwait 2\n");
             InOrder(plain, "Screen: PlayerController hidden", "Screen: SpawnTrigger1 hidden", "Screen: EnemyText: Dystans=");
+            Assert.DoesNotContain("Screen: PlayerController: line", plain);
         }
 
         [Fact]
