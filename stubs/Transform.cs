@@ -14,7 +14,7 @@ namespace UnityEngine
 
         internal override void OnCopied() { children = new List<Transform>(); parentT = null; }
 
-        internal Transform parent { get => parentT; set => SetParent(value); }
+        internal Transform parent => parentT;
         internal Transform root => parentT == null ? this : parentT.root;
         public Vector3 localPosition { get => localPos; set => localPos = value; }
 
