@@ -123,7 +123,8 @@ public class InputController : MonoBehaviour
 
     public void AssignPunchCanceled(CallbackContext callbackContext)
     {
-        _punch = false;
+        // A press nobody has read yet stays until it is read.
+        if (_wasPunchRead) _punch = false;
         _wasPunchRead = false;
     }
 
@@ -135,7 +136,7 @@ public class InputController : MonoBehaviour
 
     public void AssignKickCanceled(CallbackContext callbackContext)
     {
-        _kick = false;
+        if (_wasKickRead) _kick = false;
         _wasKickRead = false;
     }
     public void AssignJump(CallbackContext callbackContext)

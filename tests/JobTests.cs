@@ -69,10 +69,13 @@ namespace BeatemUp.Tests
         [Fact]
         public void J07_AttacksPlayARandomMoveWithItsSoundAndTheHitBoxes()
         {
-            var output = Play(LeftNoIntro + "set GameController randomDigitToStrongKnocKout 99\nD 2.2\nwait 2.5\nJ 0.05\nwait 0.1\nK 0.05\nwait 1\n");
+            var output = Play(LeftNoIntro + "set GameController randomDigitToStrongKnocKout 99\nD 2.2\nwait 3.5\nJ 0.05\nwait 0.1\nK 0.05\nwait 1\n");
             InOrder(output, "Add Attach = Punch", "Audio: punchMiss", "punch=", "-- TakeDamage: RightArm", "Enemy Health=30", "Add Attach = PunchKick");
             Assert.Equal(1, Count(output, "punch="));
             Assert.Equal(0, Count(output, "Audio: kickMiss\nAnim: Character0"));
+            // A kick pressed with a punch and let go before it is read still counts.
+            var together = Play(LeftNoIntro + "press J\npress K\nwait 0.02\nrelease J\nrelease K\nwait 1\n");
+            InOrder(together, "Add Attach = Punch", "Add Attach = PunchKick");
         }
 
         [Fact]
@@ -104,12 +107,12 @@ namespace BeatemUp.Tests
         public void J11_HittingAnEnemyUntilItDiesAndItsGraveAppears()
         {
             var hits = "J 0.05\nwait 0.65\nJ 0.05\nwait 0.65\nJ 0.05\nwait 8\n";
-            var output = Play(LeftNoIntro + "set GameController randomDigitToStrongKnocKout 99\nD 2.2\nwait 2.5\n" + hits);
+            var output = Play(LeftNoIntro + "set GameController randomDigitToStrongKnocKout 99\nD 2.2\nwait 3.5\n" + hits);
             InOrder(output, "Audio: hit", "Anim: EnemyModel: Hit Body", "Enemy Health=30", "Screen: P_NumberDisplay(Clone) shown",
                 "Enemy Health=0", "Anim: EnemyModel: Die", "Audio: die", "Screen: EnemyHealthBar: fill 0.00", "Screen: Number: -15",
                 "Screen: Grave(Clone) shown", "Screen: Enemy(Clone) gone");
 
-            var knockOut = Play(LeftNoIntro + "set GameController randomPoolToStrongKnocKout 1\nset GameController randomDigitToStrongKnocKout 0\nD 2.2\nwait 2.5\nJ 0.05\nwait 3\n");
+            var knockOut = Play(LeftNoIntro + "set GameController randomPoolToStrongKnocKout 1\nset GameController randomDigitToStrongKnocKout 0\nD 2.2\nwait 3.5\nJ 0.05\nwait 3\n");
             InOrder(knockOut, "Enemy Health=30", "Anim: EnemyModel: StrongKnockOut", "Audio: die", "EnemyStrongKnockOutState");
         }
 
@@ -124,7 +127,7 @@ namespace BeatemUp.Tests
         [Fact]
         public void J13_DeathAndRespawnAtTheCheckpoint()
         {
-            var output = Play(LeftNoIntro + "D 2.2\nwait 12\nSpace 0.02\nwait 5\n");
+            var output = Play(LeftNoIntro + "D 2.2\nwait 13.5\nSpace 0.02\nwait 5\n");
             InOrder(output, "Health after=0", "Anim: Character0(Clone): Die", "Screen: GameOverText(Clone) shown", "Screen: GameOverText(Clone): GAME OVER",
                 "Screen: PressSpace(Clone): Press space", "Screen: Curtain shown", "Scene loaded GamePlay", " --- SpawnPlayer ---", "Screen: Phone hidden",
                 "Checkpoint position set to (-4.00, 1.00, 0.00)", "Screen: Curtain hidden");

@@ -93,6 +93,38 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
+        public void EnemyAndWerewolfChaseAtTheirOwnSpeed()
+        {
+            World.Load("GamePlay");
+            var player = GameController.Instance.PlayerController.transform.position;
+            (Transform, Vector3) Chaser(EnemyType type, System.Func<GameObject, EnemyBaseState> state)
+            {
+                var enemy = Object.Instantiate(type.enemyPrefab, new Vector3(player.x + 4, 0, player.z), Quaternion.identity);
+                enemy.GetComponent<EnemyController>().SetEnemyData(type.GetEnemyData());
+                enemy.GetComponent<EnemyController>().SetState(state(enemy));
+                return (enemy.transform, enemy.transform.position);
+            }
+            var walker = Chaser(Example.Assets.Enemy, e => new EnemyWalkToPlayerState(e));
+            var wolf = Chaser(Example.Assets.WereWolf, e => new EnemyWolfWalkToPlayerState(e));
+            World.Run(0.5f);
+
+            Assert.Equal(Example.Assets.Enemy.Speed * 0.5f, Vector3.Distance(walker.Item1.position, walker.Item2), 2);
+            Assert.Equal(Example.Assets.WereWolf.Speed * 0.5f, Vector3.Distance(wolf.Item1.position, wolf.Item2), 2);
+        }
+
+        [Fact]
+        public void KateReachesATargetAtAnotherHeightAndStartsTheNextDialog()
+        {
+            World.Load("GamePlay");
+            GameObject.Find("KateTarget").transform.position = new Vector3(-3, 1, 2);
+            GameController.Instance.DisplayDialog(GameController.Instance.GetDialog(1));
+            var output = World.Run(20);
+
+            Assert.Contains("KateWalkingToTarget: Finish", output);
+            Assert.Contains("KateWalkingToTarget: NextDialog", output);
+        }
+
+        [Fact]
         public void PlayerIsInvulnerableForAMomentAndRegeneratesUpToItsMaximum()
         {
             World.Load("GamePlay");

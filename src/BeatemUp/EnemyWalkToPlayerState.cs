@@ -59,16 +59,15 @@ namespace BeatemUp
         void Move()
         {
             Vector3 delta = Npc.transform.forward * enemyController.Speed * Time.deltaTime;
-            // The same delta is also applied below, so the enemy moves by the controller step plus
-            // the rigidbody or transform step each frame.
-            characterController.Move(delta);
+            // The step is applied once: through the rigidbody or through the controller, the one
+            // that CalculateSpeed reads.
             if (moveWithRigidbody)
             {
                 rb.MovePosition(rb.position + delta);
             }
             else
             {
-                Npc.transform.position += delta;
+                characterController.Move(delta);
             }
             Animator.SetFloat("Speed", CalculateSpeed());
             // Stored so CalculateSpeed can measure the next frame's displacement.

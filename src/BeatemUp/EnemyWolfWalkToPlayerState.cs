@@ -51,16 +51,14 @@ namespace BeatemUp
         void Move()
         {
             Vector3 delta = Npc.transform.forward * enemyController.Speed * Time.deltaTime;
-            // The delta is applied through the controller and again through the rigidbody or
-            // transform, doubling the actual step.
-            characterController.Move(delta);
+            // The delta is applied once, through the rigidbody or through the controller.
             if (moveWithRigidbody)
             {
                 rb.MovePosition(rb.position + delta);
             }
             else
             {
-                Npc.transform.position += delta;
+                characterController.Move(delta);
             }
             Animator.SetFloat("Speed", CalculateSpeed());
             previousPosition = Npc.transform.position;

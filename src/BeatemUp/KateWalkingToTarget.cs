@@ -59,7 +59,7 @@ namespace BeatemUp
             // Keeps its own y so LookAt only turns around the vertical axis.
             Vector3 LookAtPos = new Vector3(TargetToWalk.transform.position.x, transform.position.y, TargetToWalk.transform.position.z);
 
-            // Stops within 0.3 units of the target.
+            // Stops within 0.3 units of the target on the ground plane, whatever its height.
             while (CalculateDistanceToTarget() > 0.3f)
             {
 
@@ -86,7 +86,9 @@ namespace BeatemUp
 
         protected float CalculateDistanceToTarget()
         {
-            return Vector3.Distance(transform.position, TargetToWalk.transform.position);
+            Vector3 target = TargetToWalk.transform.position;
+            target.y = transform.position.y;
+            return Vector3.Distance(transform.position, target);
         }
 
     }
