@@ -88,6 +88,12 @@ public class InputController : MonoBehaviour
         characterController = GetComponent<CharacterController>();
     }
 
+    private void OnDestroy()
+    {
+        // The actions stop with their controller, so no callback reaches a destroyed object.
+        inputControlsAsset.PlayerInputController.Disable();
+    }
+
     private void Update()
     {
         // A press nobody has read stays set. A read press is cleared here, possibly in the same

@@ -34,5 +34,14 @@ public class InputControlsAsset
             AttackKick.Enable();
             AttackElbow.Enable();
         }
+
+        public void Disable()
+        {
+            Move.Disable();
+            Jump.Disable();
+            AttackPunch.Disable();
+            AttackKick.Disable();
+            AttackElbow.Disable();
+        }
     }
 }

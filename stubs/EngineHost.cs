@@ -259,6 +259,7 @@ namespace UnityEngine
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, time + delay));
+        internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && i.method == method);
 
         static bool Alive(MonoBehaviour b) => b != null && b.gameObject.activeInHierarchy;
 

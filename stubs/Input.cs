@@ -84,6 +84,8 @@ namespace UnityEngine.InputSystem
             if (!enabledActions.Contains(this)) enabledActions.Add(this);
         }
 
+        public void Disable() => enabledActions.Remove(this);
+
         bool Held(string part) => composite.TryGetValue(part, out var list) && list.Any(Input.GetKey);
 
         object Value()

@@ -160,6 +160,7 @@ namespace UnityEngine
             StartCoroutine((IEnumerator)EngineHost.FindMethod(GetType(), methodName, 0).Invoke(this, null));
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void Invoke(string methodName, float time) => EngineHost.Invoke(this, methodName, time);
+        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
     }
 
     public class ScriptableObject : Object

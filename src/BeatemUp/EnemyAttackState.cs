@@ -13,6 +13,7 @@ namespace BeatemUp
         private float time;
         private bool block = false;
         private bool canAttack = true;
+        private Coroutine attack;
 
         public EnemyAttackState(GameObject npc)
         {
@@ -38,6 +39,9 @@ namespace BeatemUp
                 if (this.Distance > this.enemyController.AttackRange)
                 {
                     Animator.SetBool("Attack", false);
+                    // The attack ends with the state, so it cannot switch off a later attack's hit boxes.
+                    if (attack != null) CoroutineRunner.Instance.StopCoroutine(attack);
+                    this.enemyController.DisableHitBoxes();
                     return new EnemyWalkToPlayerState(this.Npc, true);
                 }
 
@@ -47,7 +51,7 @@ namespace BeatemUp
                 if (this.canAttack == true)
                 {   
                     this.canAttack = false;
-                    CoroutineRunner.Instance.StartCoroutineFromNonMonoBehaviour(Attack());
+                    attack = CoroutineRunner.Instance.StartCoroutineFromNonMonoBehaviour(Attack());
                 }
 
 
@@ -57,7 +61,7 @@ namespace BeatemUp
 
         private IEnumerator Attack()
         {
-            // Hit boxes stay on for the whole TimeBetweenAttacks wait, not just the hit frames.
+            // Hit boxes stay on for the whole TimeBetweenAttacks wait, or until the state is left.
             Animator.SetBool("Attack", true);
             this.enemyController.EnableHitBoxes();
             // Integer Range excludes the upper bound, so 0 to 5 covers the six cases.
@@ -92,8 +96,6 @@ namespace BeatemUp
 
             yield return new WaitForSeconds(this.enemyController.TimeBetweenAttacks);
 
-            // If the state is left during the wait, this still runs because the coroutine lives on
-            // the shared runner.
             this.enemyController.DisableHitBoxes();
             canAttack = true;
         }

@@ -16,6 +16,7 @@ namespace BeatemUp
         /// Guards against starting a second Attack coroutine while one is still waiting.
         /// </summary>
         bool canAttack = true;
+        Coroutine attack;
         public EnemyWolfAttackState(GameObject npc)
         {
             stateName = nameof(EnemyWolfAttackState);
@@ -38,6 +39,9 @@ namespace BeatemUp
             if (Distance > enemyController.AttackRange)
             {
                 Animator.SetBool("Attack", false);
+                // The attack ends with the state, so it cannot switch off a later attack's hit boxes.
+                if (attack != null) CoroutineRunner.Instance.StopCoroutine(attack);
+                enemyController.DisableHitBoxes();
                 // Passing true makes the walk state pause before chasing again.
                 return new EnemyWolfWalkToPlayerState(Npc, true);
             }
@@ -45,7 +49,7 @@ namespace BeatemUp
             if(canAttack)
             {
                 canAttack = false;
-                CoroutineRunner.Instance.StartCoroutineFromNonMonoBehaviour(Attack());
+                attack = CoroutineRunner.Instance.StartCoroutineFromNonMonoBehaviour(Attack());
             }
             HandleKeepToGround();
             return this;
@@ -53,7 +57,7 @@ namespace BeatemUp
 
         /// <summary>
         /// Hit boxes stay enabled for the whole wait, so the wolf can deal damage during the entire
-        /// TimeBetweenAttacks window.
+        /// TimeBetweenAttacks window, unless the player leaves the attack range first.
         /// </summary>
         IEnumerator Attack()
         {
@@ -75,8 +79,6 @@ namespace BeatemUp
                     EventBus.Instance.Fire<SoundEvent>(new EventData(new object()) { eventName = "WereWolf", indeks = 0 });
                     break;
             }
-            // The coroutine keeps running after the state is replaced, so canAttack and the hit
-            // boxes are reset on this old instance only.
             yield return new WaitForSeconds(enemyController.TimeBetweenAttacks);
             enemyController.DisableHitBoxes();
             canAttack = true;

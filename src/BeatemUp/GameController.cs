@@ -881,7 +881,7 @@ namespace BeatemUp
         }
         /// <summary>
         /// This waits a frame before spawning. The enemy faces the player on the horizontal plane
-        /// at this object's height, and its start state is chosen from the value set on its
+        /// at its own height, and its start state is chosen from the value set on its
         /// EnemyController.
         /// </summary>
         public IEnumerator SpawnUntypicalEnemy(EventData data)
@@ -902,7 +902,7 @@ namespace BeatemUp
                 var lookAT= Instance.PlayerController.transform.position;
 
                 // Oblicz punkt, w który ma patrzeć przeciwnik
-                Vector3 lookAt = new Vector3(lookAT.x, transform.position.y, lookAT.z);
+                Vector3 lookAt = new Vector3(lookAT.x, spawedEnemy.transform.position.y, lookAT.z);
 
                 spawedEnemy.transform.LookAt(lookAt);
 

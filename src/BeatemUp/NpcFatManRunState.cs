@@ -24,9 +24,10 @@ namespace BeatemUp
             npcFatManController.stateStr = stateName;
             Animator.SetTrigger(AnimationTags.NpcRunning);
             waypoints = npcFatManController.Waypoints;
-            // Unlike later targets, the first target keeps its own height, so LookAt may tilt the
-            // NPC toward it.
+            // Like later targets, the first target is flattened to the NPC height, so LookAt only
+            // turns it around the vertical axis.
             targetPosition = waypoints[0].transform.position;
+            targetPosition.y = Npc.transform.position.y;
             npcFatManController.PlayFootStep();
         }
         public override BaseState Update()

@@ -300,9 +300,9 @@ namespace BeatemUp
         }
 
         /// <summary>
-        /// Hit boxes stay enabled for the full TimeBetweenAttacks, counted in 0.1 s steps. For
-        /// example, 0.35 s runs four ticks, about 0.4 s. HitboxesTimeCounter is decremented but
-        /// never read.
+        /// Attacks are blocked for TimeBetweenAttacks and hit boxes stay enabled for
+        /// TimeHitBoxesActive, both counted in 0.1 s steps. For example, 0.35 s runs four ticks,
+        /// about 0.4 s.
         /// </summary>
         private IEnumerator BlockAndWaitToUnblockAfterAttack()
         {
@@ -319,6 +319,14 @@ namespace BeatemUp
                 TimeCounter -= 0.1f;
                 HitboxesTimeCounter -= 0.1f;
                 yield return new WaitForSeconds(0.1f);
+                if (HitboxesTimeCounter <= 0)
+                {
+                    foreach (var collider in HitBoxes)
+                    {
+                        collider.enabled = false;
+                    }
+                    HitBoxesOn = false;
+                }
             }
             foreach (var collider in HitBoxes)
             {

@@ -44,13 +44,16 @@ namespace BeatemUp
             }
 
             collider = GetComponent<BoxCollider>();
-            // disable meshRender
-            GetComponent<MeshRenderer>().enabled = false;
-
-            var canvasRenderers = GetComponentsInChildren<CanvasRenderer>();
-            foreach (var renderer in canvasRenderers)
+            // disable meshRender, unless the debug view shows the markers
+            if (!GameController.Instance.debug)
             {
-                renderer.cull = true;
+                GetComponent<MeshRenderer>().enabled = false;
+
+                var canvasRenderers = GetComponentsInChildren<CanvasRenderer>();
+                foreach (var renderer in canvasRenderers)
+                {
+                    renderer.cull = true;
+                }
             }
 
 

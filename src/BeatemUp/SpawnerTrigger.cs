@@ -107,7 +107,9 @@ namespace BeatemUp
             }
         
             // Spawning keeps going over the next frames while the collider is still enabled, so a
-            // second entry before it is disabled can fire again.
+            // trigger that disables itself fires once, however often it is entered meanwhile.
+            if (DisableOnTrigger && triggered) return;
+            triggered = true;
             StartCoroutine(Trigger(playerIndex));
             text.text = $"Fired {playerIndex}\nenabled ={collider.enabled}";
 
