@@ -97,7 +97,7 @@ namespace BeatemUp.Tests
         {
             World.Load("GamePlay");
             var player = GameController.Instance.PlayerController.transform.position;
-            (Transform, Vector3) Chaser(EnemyType type, System.Func<GameObject, EnemyBaseState> state)
+            (Transform enemy, Vector3 start) Chaser(EnemyType type, System.Func<GameObject, EnemyBaseState> state)
             {
                 var enemy = Object.Instantiate(type.enemyPrefab, new Vector3(player.x + 4, 0, player.z), Quaternion.identity);
                 enemy.GetComponent<EnemyController>().SetEnemyData(type.GetEnemyData());
@@ -108,8 +108,8 @@ namespace BeatemUp.Tests
             var wolf = Chaser(Example.Assets.WereWolf, e => new EnemyWolfWalkToPlayerState(e));
             World.Run(0.5f);
 
-            Assert.Equal(Example.Assets.Enemy.Speed * 0.5f, Vector3.Distance(walker.Item1.position, walker.Item2), 2);
-            Assert.Equal(Example.Assets.WereWolf.Speed * 0.5f, Vector3.Distance(wolf.Item1.position, wolf.Item2), 2);
+            Assert.Equal(Example.Assets.Enemy.Speed * 0.5f, Vector3.Distance(walker.enemy.position, walker.start), 2);
+            Assert.Equal(Example.Assets.WereWolf.Speed * 0.5f, Vector3.Distance(wolf.enemy.position, wolf.start), 2);
         }
 
         [Fact]

@@ -39,7 +39,8 @@ namespace BeatemUp
                 if (this.Distance > this.enemyController.AttackRange)
                 {
                     Animator.SetBool("Attack", false);
-                    // The attack ends with the state, so it cannot switch off a later attack's hit boxes.
+                    // The attack ends with the state, so it cannot switch off a later attack's hit
+                    // boxes.
                     if (attack != null) CoroutineRunner.Instance.StopCoroutine(attack);
                     this.enemyController.DisableHitBoxes();
                     return new EnemyWalkToPlayerState(this.Npc, true);

@@ -39,7 +39,8 @@ namespace BeatemUp
             if (Distance > enemyController.AttackRange)
             {
                 Animator.SetBool("Attack", false);
-                // The attack ends with the state, so it cannot switch off a later attack's hit boxes.
+                // The attack ends with the state, so it cannot switch off a later attack's hit
+                // boxes.
                 if (attack != null) CoroutineRunner.Instance.StopCoroutine(attack);
                 enemyController.DisableHitBoxes();
                 // Passing true makes the walk state pause before chasing again.

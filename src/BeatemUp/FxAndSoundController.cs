@@ -227,7 +227,8 @@ namespace BeatemUp
         
 
             // StopAudio stops the whole shared source, so any other clip still playing after
-            // ThunderLastingTime seconds is cut off too. A newer thunder moves the stop to its own end.
+            // ThunderLastingTime seconds is cut off too. A newer thunder moves the stop to its own
+            // end.
             CancelInvoke("StopAudio");
             Invoke("StopAudio", duration);
         }
