@@ -148,8 +148,8 @@ namespace BeatemUp
             var colliders = GetComponentsInChildren<Collider>();
 
             // Colliders are sorted by layer name. A collider on neither layer is in neither array.
-            HitBoxes = colliders?.Where(colliders => colliders.gameObject.layer == LayerMask.NameToLayer(LayerTags.EnemyHitBox))?.ToArray();
-            HurtBoxes = colliders?.Where(colliders => colliders.gameObject.layer == LayerMask.NameToLayer(LayerTags.EnemyHurtBox))?.ToArray();
+            HitBoxes = colliders?.Where(x => x.gameObject.layer == LayerMask.NameToLayer(LayerTags.EnemyHitBox))?.ToArray();
+            HurtBoxes = colliders?.Where(x => x.gameObject.layer == LayerMask.NameToLayer(LayerTags.EnemyHurtBox))?.ToArray();
 
             DisableHitBoxes();
         }

@@ -39,8 +39,8 @@ namespace BeatemUp
             float halfrandomH = this.randomHeight / 2f;
             this.kickHeight = this.kickHeight - halfrandomH + Random.Range(0f, this.randomHeight);
 
-            float halfrandomheing = this.randomDuration / 2f;
-            this.kickDuration = this.kickDuration - halfrandomheing + Random.Range(0f, this.randomDuration);
+            float halfrandomDuration = this.randomDuration / 2f;
+            this.kickDuration = this.kickDuration - halfrandomDuration + Random.Range(0f, this.randomDuration);
             // The state starts as itself; WaitAfterGoWalking later replaces it with idle.
             state = this;
             this.stateName = "EnemyStrongKnockOutState";
@@ -138,12 +138,12 @@ namespace BeatemUp
         private bool IsGrounded()
         {
             float radius = 0.5f;
-            Color wspcolor = Color.blue;
-            int wspnumSegments = 16;
+            Color sphereColor = Color.blue;
+            int sphereSegments = 16;
             // Sprawdź kolizje w pionie
             bool isGrounded = Physics.CheckCapsule(this.Npc.transform.position, this.Npc.transform.position + Vector3.down * 1f, radius, LayerMask.GetMask("Default"));
-            DebugExtension.DrawWireSphere(this.Npc.transform.position, radius, wspcolor, wspnumSegments);
-            DebugExtension.DrawWireSphere(this.Npc.transform.position + Vector3.down * 1f, radius, wspcolor, wspnumSegments);
+            DebugExtension.DrawWireSphere(this.Npc.transform.position, radius, sphereColor, sphereSegments);
+            DebugExtension.DrawWireSphere(this.Npc.transform.position + Vector3.down * 1f, radius, sphereColor, sphereSegments);
 
             return isGrounded;
         }

@@ -172,10 +172,10 @@ namespace BeatemUp
             audioSource.PlayOneShot(DieSounds[indeks]);
         }
 
-        void PlayHitSound(EventData data, AudioClip[] hitSossund)
+        void PlayHitSound(EventData data, AudioClip[] hitSounds)
         {
-            int indeks = Random.Range(0, hitSossund.Length);
-            audioSource.PlayOneShot(hitSossund[indeks]);
+            int indeks = Random.Range(0, hitSounds.Length);
+            audioSource.PlayOneShot(hitSounds[indeks]);
         }
 
         void PlayComboSound(EventData data, AudioClip[] combo)

@@ -558,9 +558,9 @@ namespace BeatemUp
         void CreateSphere(Vector3 pos)
         {
         }
-        internal void SetPlayerController(GameObject gameObject)
+        internal void SetPlayerController(GameObject playerController)
         {
-            PlayerController = gameObject;
+            PlayerController = playerController;
         }
 
         /// <summary>
@@ -614,11 +614,11 @@ namespace BeatemUp
 
         private void SetPlayerDialogID(int dialogId, int personId)
         {
-            TurnOfOnAnimatonDialog gameObject = Player?.GetComponent<TurnOfOnAnimatonDialog>();
-            if (gameObject != null)
+            TurnOfOnAnimatonDialog turnOfOnAnimatonDialog = Player?.GetComponent<TurnOfOnAnimatonDialog>();
+            if (turnOfOnAnimatonDialog != null)
             {
-                gameObject.idDialog = dialogId;
-                gameObject.idPerson = personId;
+                turnOfOnAnimatonDialog.idDialog = dialogId;
+                turnOfOnAnimatonDialog.idPerson = personId;
             }
         }
 
@@ -839,9 +839,9 @@ namespace BeatemUp
             yield return StartCoroutine(ChangeCameraCoroutine(changeCameraEvent));
         }
 
-        internal void SetPlayer(GameObject gameObject)
+        internal void SetPlayer(GameObject player)
         {
-            Player = gameObject;
+            Player = player;
         }
 
         internal GameObject[] GetPlayers()
@@ -899,10 +899,10 @@ namespace BeatemUp
                 position = enemyData.position;
                 yield return null;
                 GameObject spawedEnemy =  Instantiate(enemy.enemyPrefab, position, Quaternion.identity);
-                var lookAT= Instance.PlayerController.transform.position;
+                var playerPosition = PlayerController.transform.position;
 
                 // Oblicz punkt, w który ma patrzeć przeciwnik
-                Vector3 lookAt = new Vector3(lookAT.x, spawedEnemy.transform.position.y, lookAT.z);
+                Vector3 lookAt = new Vector3(playerPosition.x, spawedEnemy.transform.position.y, playerPosition.z);
 
                 spawedEnemy.transform.LookAt(lookAt);
 

@@ -38,11 +38,11 @@ namespace BeatemUp
         private void onUiDialogEvent(EventData data)
         {
 
-            var data1 = data.data as UIDisplayDialogEvent;
+            var dialogEvent = data.data as UIDisplayDialogEvent;
 
             // Only the end of dialog 1 starts the walk, and each such event starts another
             // coroutine.
-            if (data1.DialogId == 1 && data1.Tag == "Finish")
+            if (dialogEvent.DialogId == 1 && dialogEvent.Tag == "Finish")
             {
                 StartCoroutine(StartWalk());
             }

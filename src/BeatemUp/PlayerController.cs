@@ -305,8 +305,8 @@ namespace BeatemUp
             Collider[] allColliders = Player.GetComponentsInChildren<Collider>();
             // Hit and hurt boxes are told apart only by layer; a collider on any other layer falls
             // into neither array.
-            HitBoxes = allColliders?.Where(colliders => colliders.gameObject.layer == LayerMask.NameToLayer(LayerTags.PlayerHitBox)).ToArray();
-            HurtBoxes = allColliders?.Where(colliders => colliders.gameObject.layer == LayerMask.NameToLayer(LayerTags.PlayerHurtBox)).ToArray();
+            HitBoxes = allColliders?.Where(x => x.gameObject.layer == LayerMask.NameToLayer(LayerTags.PlayerHitBox)).ToArray();
+            HurtBoxes = allColliders?.Where(x => x.gameObject.layer == LayerMask.NameToLayer(LayerTags.PlayerHurtBox)).ToArray();
 
 
             //disable all hitboxes
