@@ -73,7 +73,6 @@ namespace BeatemUp
         /// </summary>
         private void ChangeState()
         {   
-            int targetindex = this.dogController.TargetIndex;
             this.dogController.GetNextTargetPoint();
             state = new Dog3WalkingState(this.dogController);
         }

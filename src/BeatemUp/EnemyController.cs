@@ -365,7 +365,7 @@ namespace BeatemUp
             // and is not parented, so it stays after the enemy is destroyed.
             int idx = UnityEngine.Random.Range(0, GameController.Instance.EnemyGrave.Length);
             int degrees = UnityEngine.Random.Range(160, 200);
-            var enemyGrave = Instantiate(GameController.Instance.EnemyGrave[idx], transform.position + new Vector3(0, 0.35f, 0), Quaternion.Euler(0, degrees, 0));
+            Instantiate(GameController.Instance.EnemyGrave[idx], transform.position + new Vector3(0, 0.35f, 0), Quaternion.Euler(0, degrees, 0));
             yield return new WaitForSeconds(TimeAfterGrave);
             DestroyMe();
         }

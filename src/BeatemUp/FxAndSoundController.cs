@@ -281,7 +281,7 @@ namespace BeatemUp
 
             // This compares the prefab's name, not the spawned instance's name, because Unity
             // appends "(Clone)" to instance names.
-            if (randomEffect.gameObject.name == "P_NumberDisplay")
+            if (randomEffect.name == "P_NumberDisplay")
             {
                 
                 var text = effect.GetComponentInChildren<TextMeshPro>();

@@ -239,11 +239,11 @@ namespace BeatemUp
            
             GameObject player1 = Instantiate(MainCharacters[0],
                   PlayersSpawnPoints[0].position,
-                  transform.rotation * Quaternion.Euler(0, 0, 0));
+                  transform.rotation);
 
             GameObject player2 = Instantiate(MainCharacters[1],
                  PlayersSpawnPoints[1].position,
-                  transform.rotation * Quaternion.Euler(0, 0, 0));
+                  transform.rotation);
 
             player1.name = "Player1";
             player2.name = "Player2";
@@ -460,9 +460,6 @@ namespace BeatemUp
         /// </summary>
         public IEnumerator ShowGameOver()
         {
-            Vector2 screenCenter = new Vector2(Screen.width / 2, Screen.height / 2);
-
-
             // Convert the screen position to world position
             Vector3 worldCenter = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2, -1));
             worldCenter.z = -1;
@@ -500,22 +497,20 @@ namespace BeatemUp
             // The guard covers the initial -1 and any out-of-range value before the previous
             // character is returned to Idle.
             if (chosenCharacterIndex >= 0 && chosenCharacterIndex<MainCharacters.Length) 
-            PossiblePlayersGameObject[GameController.Instance.chosenCharacterIndex].GetComponent<Animator>().SetTrigger("Idle");
+            PossiblePlayersGameObject[chosenCharacterIndex].GetComponent<Animator>().SetTrigger("Idle");
 
             // The new index is not range-checked, so it must be a valid index into MainCharacters.
             chosenCharacterIndex = index;
             Player = MainCharacters[chosenCharacterIndex];
 
-            var script = SelectionScreenArea .GetComponent<SelectionScreenAreaScript>();
-            script.SelectPlayer(chosenCharacterIndex);
+            SelectionScreenArea.SelectPlayer(chosenCharacterIndex);
             PossiblePlayersGameObject[chosenCharacterIndex].GetComponent<Animator>().SetTrigger("Select");
         }
 
         public void SelectPlayerDefinitelly()
         {
             Debug.Log($"CHOOSEN {chosenCharacterIndex}"); // Выведет сообщение в консоль
-             var script = SelectionScreenArea.GetComponent<SelectionScreenAreaScript>();
-            script.SelectPlayerBeforeStartingGame(chosenCharacterIndex);
+            SelectionScreenArea.SelectPlayerBeforeStartingGame(chosenCharacterIndex);
             
             // activate player effect
             StartCoroutine(PlayEffectAndGoTOGame());
@@ -539,7 +534,7 @@ namespace BeatemUp
                 // play Thunder sound and effect
                 Vector3 position = Vector3.zero;
                 // get player position
-                 Instance.GetPlayerPosition(out  position);
+                GetPlayerPosition(out position);
                 EventData VisualEventData = new EventData(position) {eventName="Thunder" };
                 EventData thunderSoundEventData = new EventData(position) { eventName = "Thunder" };
                 EventBus.Instance.Fire<SoundEvent>(thunderSoundEventData);
@@ -907,8 +902,7 @@ namespace BeatemUp
                 spawedEnemy.transform.LookAt(lookAt);
 
                 var enemyController = spawedEnemy.GetComponent<EnemyController>();
-                var enemyData2 = enemy.GetEnemyData();
-                enemyController.SetEnemyData(enemyData2);
+                enemyController.SetEnemyData(enemy.GetEnemyData());
                 switch (enemyController.StartStateEnemy)
                 {
                     case StartStateEnemyEnum.EnemyIdle:

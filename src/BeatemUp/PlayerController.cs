@@ -195,7 +195,7 @@ namespace BeatemUp
             Vector3 position = transform.position + new Vector3(moveDirectionX, 0.5f, moveDirectionY) * 2;
             GameObject testObject = Instantiate(TestObject, position, Quaternion.identity);
             testObject.AddComponent<SquashAndStretch>().PlaySquashAndStretch();
-            GameObject Effect = Instantiate(TestEffectObject, position, Quaternion.identity);
+            Instantiate(TestEffectObject, position, Quaternion.identity);
         }
 
         System.Collections.IEnumerator WaitAfterSpawnTest()

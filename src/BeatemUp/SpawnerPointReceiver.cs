@@ -108,7 +108,7 @@ namespace BeatemUp
                 // default.
                 if (startStateEnums[i] == StartStateEnum.Idle)
                 {
-                    enemyGameObject.GetComponent<EnemyController>().SetState(new EnemyIdleState(enemyGameObject));
+                    controller.SetState(new EnemyIdleState(enemyGameObject));
                 }
 
                 yield return null;
