@@ -794,12 +794,12 @@ namespace BeatemUp
         {
             yield return new WaitForSeconds(changeCameraEvent.DelayBeforChangeInSec);
             Debug.Log($"{Time.time} ChangeCamera2");
-            // In instant mode the previous camera drops to priority 10 and the target gets an
+            // In instant mode the previous camera drops to LowPriority and the target gets an
             // ever-increasing priority, so the most recent switch always outranks every earlier
             // one. For example, 20 becomes 21, then 22.
             if (changeCameraEvent.Instant)
             {
-                cameras[CameraIndex].Priority = 10;
+                cameras[CameraIndex].Priority = LowPriority;
                 cameras[changeCameraEvent.CameraIndex].Priority = ++HightPriority;
 
                 // Włącz kamerę, jeśli jest wyłączona

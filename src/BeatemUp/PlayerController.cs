@@ -235,8 +235,8 @@ namespace BeatemUp
                 SetPhoneVisibility(false);
             }
             
-            // Player index 1 is turned to face world -Z, the opposite side from the other player.
-            if(PlayerIndex==1)
+            // The right player is turned to face world -Z, the opposite side from the left one.
+            if(PlayerIndex == PlayerTags.PlayerRight)
             {
                 transform.LookAt(transform.position + Quaternion.AngleAxis(180, Vector3.up) * Vector3.forward);
             }
