@@ -22,7 +22,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J22_SmallComponents()
+        public void SmallComponents()
         {
             World.Load("Menu");
             var views = GameObject.Find("ActivatorMenu").GetComponent<SimpleActivatorMenu>().objects;
@@ -81,7 +81,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J16_Dog3WalksFromPointToPoint()
+        public void Dog3WalksFromPointToPoint()
         {
             World.Load("GamePlay");
             var dog = GameObject.Find("Dog3").GetComponent<DogController>();
@@ -96,7 +96,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J24_ReceivedOnlyEvents()
+        public void ReceivedOnlyEvents()
         {
             World.Load("PlayerSelectionScene");
             World.Run(2);

@@ -5,18 +5,18 @@ using static BeatemUp.Tests.Game;
 
 namespace BeatemUp.Tests
 {
-    /// <summary>One short test a job of jobs.md, played from the start.</summary>
+    /// <summary>One short test a job of the game, played from the start.</summary>
     public class JobTests
     {
         [Fact]
-        public void J01_TitleStartButtonClosesTheCurtainAndLoadsTheSelection()
+        public void TitleStartButtonClosesTheCurtainAndLoadsTheSelection()
         {
             var output = Play("click StartButton\nwait 1.2\n");
             InOrder(output, "Scene loaded Menu", "Screen: Curtain shown", "Scene loaded PlayerSelectionScene");
         }
 
         [Fact]
-        public void J02_ChoosingACharacter()
+        public void ChoosingACharacter()
         {
             var output = Play("click StartButton\nwait 2\nA 0.1\nA 0.1\nD 0.1\nSpace 0.05\nwait 6\n");
             InOrder(output, "Anim: Player1: Idle", "Anim: Player2: Idle", "Screen: Curtain hidden",
@@ -28,7 +28,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J03_GamePlaySpawnsTheChosenCharacterWithLogoPhotoHealthAndMusic()
+        public void GamePlaySpawnsTheChosenCharacterWithLogoPhotoHealthAndMusic()
         {
             var output = Play(ChooseRight + "wait 1\n");
             InOrder(output, "Scene loaded GamePlay", " --- SpawnPlayer ---", "Screen: Character1(Clone) shown",
@@ -36,7 +36,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J04_IntroDialogForCharacter0AndCarCutsceneForCharacter1()
+        public void IntroDialogForCharacter0AndCarCutsceneForCharacter1()
         {
             var dialog = Play(ChooseLeft + "wait 14\n");
             InOrder(dialog, "NewDialogRun", "Screen: Curtain hidden", "Anim: Kate: Talking", "Screen: Title: Kate", "Screen: Text: Hey! Over here.",
@@ -51,7 +51,7 @@ namespace BeatemUp.Tests
     
 
         [Fact]
-        public void J05_KateWalksAfterTheFinishLineAndStartsDialog2WhereThePlayerGetsAngry()
+        public void KateWalksAfterTheFinishLineAndStartsDialog2WhereThePlayerGetsAngry()
         {
             var output = Play(ChooseLeft + "wait 24\n");
             InOrder(output, "FinishDialog", "Anim: Kate: Walking", "KateWalkingToTarget: Finish", "KateWalkingToTarget: NextDialog",
@@ -60,14 +60,14 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J06_MovingAndJumping()
+        public void MovingAndJumping()
         {
             var output = Play(LeftNoIntro + "D 2.2\nSpace 0.05\nwait 1.5\n");
             InOrder(output, "From Player SpawnTrigger1", "Anim: Character0(Clone): Jump", "Anim: Character0(Clone): Move");
         }
 
         [Fact]
-        public void J07_AttacksPlayARandomMoveWithItsSoundAndTheHitBoxes()
+        public void AttacksPlayARandomMoveWithItsSoundAndTheHitBoxes()
         {
             var output = Play(LeftNoIntro + "set GameController randomDigitToStrongKnocKout 99\nD 2.2\nwait 3.5\nJ 0.05\nwait 0.1\nK 0.05\nwait 1\n");
             InOrder(output, "Add Attach = Punch", "Audio: punchMiss", "punch=", "-- TakeDamage: RightArm", "Enemy Health=30", "Add Attach = PunchKick");
@@ -79,7 +79,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J08_CombosPlayTheirSoundAndSwitchToTheComboCameraAndBack()
+        public void CombosPlayTheirSoundAndSwitchToTheComboCameraAndBack()
         {
             var output = Play(LeftNoIntro + "J 0.05\nwait 0.1\nJ 0.05\nwait 0.1\nK 0.05\nwait 3\nK 0.05\nwait 0.1\nJ 0.05\nwait 0.1\nJ 0.05\nwait 3\n");
             InOrder(output, "Add Attach = PunchPunchKick", "Audio: comboPunch", "Screen: Virtual Camera Main hidden", "Screen: Virtual Camera Dialog3 Combo live",
@@ -88,7 +88,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J09_TriggerSpawnsEnemiesAndRecordsTheCheckpoint()
+        public void TriggerSpawnsEnemiesAndRecordsTheCheckpoint()
         {
             var output = Play(LeftNoIntro + "D 2.2\nwait 1\n");
             InOrder(output, "From Player SpawnTrigger1", "Checkpoint position set to (-4.00, 1.00, 0.00)", "Screen: Enemy(Clone) shown",
@@ -96,7 +96,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J10_EnemyIdlesWalksAttacksAndChasesAgain()
+        public void EnemyIdlesWalksAttacksAndChasesAgain()
         {
             var output = Play(LeftNoIntro + "D 2.2\nwait 4\nA 3\nwait 3\n");
             InOrder(output, "EnemyIdleState", "EnemyWalkToPlayerState", "Anim: EnemyModel: ", "Audio: ", "Health after=70", "EnemyAttackState",
@@ -104,7 +104,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J11_HittingAnEnemyUntilItDiesAndItsGraveAppears()
+        public void HittingAnEnemyUntilItDiesAndItsGraveAppears()
         {
             var hits = "J 0.05\nwait 0.65\nJ 0.05\nwait 0.65\nJ 0.05\nwait 8\n";
             var output = Play(LeftNoIntro + "set GameController randomDigitToStrongKnocKout 99\nD 2.2\nwait 3.5\n" + hits);
@@ -117,7 +117,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J12_BeingHitShakesTheCameraAndTakesHealthThatComesBack()
+        public void BeingHitShakesTheCameraAndTakesHealthThatComesBack()
         {
             var output = Play(LeftNoIntro + "D 2.2\nwait 3.5\nA 2\nwait 2\n");
             InOrder(output, "Screen: Virtual Camera Main: shake 5", "Screen: damage overlay", "Audio: hit", "Health after=70",
@@ -125,7 +125,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J13_DeathAndRespawnAtTheCheckpoint()
+        public void DeathAndRespawnAtTheCheckpoint()
         {
             var output = Play(LeftNoIntro + "D 2.2\nwait 13.5\nSpace 0.02\nwait 5\n");
             InOrder(output, "Health after=0", "Anim: Character0(Clone): Die", "Screen: GameOverText(Clone) shown", "Screen: GameOverText(Clone): GAME OVER",
@@ -135,7 +135,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J14_EndOfLevelShowsTheEndPanelAndSpacePlaysAgain()
+        public void EndOfLevelShowsTheEndPanelAndSpacePlaysAgain()
         {
             // Into the other side's end trigger first: its empty spawn lists end it quietly.
             var output = Play(LeftNoIntro + "A 2.5\nD 14\nwait 3\nSpace 0.02\nwait 3\nD 10\nwait 3\n");
@@ -148,7 +148,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J15_KickingTheDogSpawnsTheWerewolf()
+        public void KickingTheDogSpawnsTheWerewolf()
         {
             var output = Play(LeftNoIntro + "K 0.05\nwait 6\nset WereWolfSpawner TestSpawnWereWolf True\nwait 0.1\n");
             InOrder(output, "Screen: WereWolf(Clone) shown", "Anim: WereWolfModel: BattleIdle", "Audio: werewolf5", "Werewolf spawnReceive", "Audio: yelp",
@@ -158,7 +158,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J16_DogsGoThroughTheirActionsInOrder()
+        public void DogsGoThroughTheirActionsInOrder()
         {
             var output = Play(LeftNoIntro + "wait 16\n");
             foreach (var dog in new[] { "Dog1", "Dog2" })
@@ -169,21 +169,21 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J17_FatManRunsAwayAlongHisWaypoints()
+        public void FatManRunsAwayAlongHisWaypoints()
         {
             var output = Play(LeftNoIntro + "S 0.3\nD 7\nwait 6\n");
             InOrder(output, "Anim: FatMan: LookAround", "Audio: scream", "Anim: FatMan: Run", "Audio: footsteps", "Screen: FatMan gone");
         }
 
         [Fact]
-        public void J18_IdleVarietyChoosesAnotherIdleAndPlaysItsSound()
+        public void IdleVarietyChoosesAnotherIdleAndPlaysItsSound()
         {
             var output = Play(ChooseLeft + "wait 40\n");
             InOrder(output, "Anim: Joe: Talking", "Anim: Joe: Idle", "Anim: Joe: HappyIdle", "Anim: Joe: Idle", "Anim: Joe: Dance1", "Anim: Joe: Idle", "Audio: hit1");
         }
 
         [Fact]
-        public void J19_SoundSettingsMuteMusicAndEffectsAndShowTheKeys()
+        public void SoundSettingsMuteMusicAndEffectsAndShowTheKeys()
         {
             var output = Play(LeftNoIntro + "wait 1\nclick MusicButton\nclick FxButton\nS 0.05\nJ 0.05\nclick FxButton\nwait 0.5\nJ 0.05\nclick KeysButton\nwait 0.1\n");
             InOrder(output, "Audio: gameplayMusic", "Toggle Music", "Audio: gameplayMusic muted", "Toggle FX", "punch=", "Toggle FX",
@@ -192,7 +192,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J20_CamerasChangeByPriorityOrBySwitchingAndShake()
+        public void CamerasChangeByPriorityOrBySwitchingAndShake()
         {
             var output = Play(ChooseLeft + "wait 14\nset GameController TestShakeCamera True\nwait 1\n");
             InOrder(output, "Screen: Virtual Camera Main live", "ChangeCamera2", "Screen: Virtual Camera Dialog1 live", "FinishDialog",
@@ -200,7 +200,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J21_InspectorTestSwitchesAndDebugView()
+        public void InspectorTestSwitchesAndDebugView()
         {
             var output = Play("set GameController debug True\n" + LeftNoIntro + "D 1\nW 1\nA 1\nset GameController TestDialog True\nwait 3\nset GameController TestGameOverText True\nwait 2.5\n");
             // The player's line points 2 units along her move direction (x right, z up).
@@ -222,7 +222,7 @@ namespace BeatemUp.Tests
         }
 
         [Fact]
-        public void J23_EscapeQuitsFromEveryScene()
+        public void EscapeQuitsFromEveryScene()
         {
             Assert.DoesNotContain("PlayerSelectionScene", Play("Escape 0.05\nclick StartButton\nwait 2\n"));
             Assert.DoesNotContain("Scene loaded GamePlay", Play("click StartButton\nwait 2\nEscape 0.05\nA 0.1\nSpace 0.05\nwait 6\n"));
